@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Exploder : MonoBehaviour
+{
+	void Explode()
+	{
+		gameObject.SetActive(false);
+	}
+}

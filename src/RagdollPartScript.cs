@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class RagdollPartScript : MonoBehaviour
+{
+	public StairDismount mainScript;
+}

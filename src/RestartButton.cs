@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class RestartButton : MonoBehaviour
+{
+	void ShowRestartButton()
+	{
+		Debug.Log("show restart button");
+	}
+}
