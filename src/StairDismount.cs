@@ -76,7 +76,7 @@ public class StairDismount : MonoBehaviour
 				MainCamera.gameObject.SetActive(false);
 				ZoomCamera.gameObject.SetActive(true);
 				HeadshotLabel.SetActive(true);
-				base.Invoke("ReturnCamera",3);
+				Invoke("ReturnCamera",3);
 			}
 			Game.NumArrowsInTarget++;
 			if(!quiet)ShowBlood(target.position, target.rotation);
@@ -93,13 +93,13 @@ public class StairDismount : MonoBehaviour
 				//last shot
 				hitObject.transform.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.None;
 				hitObject.transform.GetComponent<Rigidbody>().useGravity = true;			
-				base.Invoke("GameOver",2);
+				Invoke("GameOver",2);
 			}
 			else {
 				// After a non-final hit, HideFruit runs at 3 s and GetUp at 4 s. GetUp then sets
 				// UpdateDistanceAfterFall for 5 s and PutHitObjectBack for 7 s.
-				base.Invoke("GetUp",4);
-				base.Invoke("HideFruit",3);
+				Invoke("GetUp",4);
+				Invoke("HideFruit",3);
 				hitObject.transform.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.None;
 				hitObject.transform.GetComponent<Rigidbody>().useGravity = true;
 			}
@@ -152,9 +152,9 @@ public class StairDismount : MonoBehaviour
 		GameObject.Find("hit_object").SendMessage("Explode");
 		// Practice reloads its own scene after 1 s instead of advancing.
 		if(Application.loadedLevelName == "Practice") {
-			base.Invoke("LoadNextPracticeLevel",1);
+			Invoke("LoadNextPracticeLevel",1);
 		}
-		else base.Invoke("LoadNextLevel",0.4f);
+		else Invoke("LoadNextLevel",0.4f);
 	}
 
 	public void LoadNextPracticeLevel()
@@ -178,7 +178,7 @@ public class StairDismount : MonoBehaviour
 			// distance.
 			PlayerPrefs.SetFloat(Game.LevelTarget.ToString()+Game.HitObject.ToString()+"BestDistance",Game.BestDistance);
 		}
-		else base.Invoke("LevelUp",2);
+		else Invoke("LevelUp",2);
 	}
 
 	public void LevelUp()
@@ -191,8 +191,8 @@ public class StairDismount : MonoBehaviour
 		RagdollHelper ragdoll = GetComponent<RagdollHelper>();
 		ragdoll.ragdolled = false;
 		// put hit_object back in position
-		base.Invoke("PutHitObjectBack",3);
-		base.Invoke("UpdateDistanceAfterFall",1);
+		Invoke("PutHitObjectBack",3);
+		Invoke("UpdateDistanceAfterFall",1);
 	}
 
 	private void UpdateDistanceAfterFall()
