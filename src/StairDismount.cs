@@ -141,8 +141,7 @@ public class StairDismount : MonoBehaviour
 			sound.Play();
 		}
 
-		Transform head;
-		head = GameObject.Find("Neck").transform;
+		Transform head = GameObject.Find("Neck").transform;
 		//zoom in camera
 		ZoomCamera.transform.position = head.position;
 		ZoomCamera.transform.position = new Vector3(ZoomCamera.transform.position.x+UnityEngine.Random.Range(-1f, 1f), ZoomCamera.transform.position.y+UnityEngine.Random.Range(-1.5f, 1.5f), ZoomCamera.transform.position.z+2);
@@ -206,7 +205,6 @@ public class StairDismount : MonoBehaviour
 		Debug.Log("PutHitObjectBack");
 		hitObject.transform.localPosition = hitObjectPosition;
 		hitObject.transform.localRotation = hitObjectRotation;
-		GameObject neck = GameObject.Find("Neck");
 		//fix fruit for if player retries or luck powerup
 		hitObject.transform.GetComponent<Rigidbody>().constraints = 
 			RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationY |
